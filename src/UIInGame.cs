@@ -1,0 +1,49 @@
+using PelbeLor.Library.Unity;
+using UnityEngine;
+
+/// <summary>
+/// Pre-game countdown: shows 3, 2, 1, then starts every Octagon and the ball.
+/// </summary>
+public class UIInGame : MonoBehaviour {
+	private UILabel m_countLabel;
+	private float m_waitTime = 3.0f;
+	public bool isStop = false;
+	// Use this for initialization
+	private void Start () {
+		m_countLabel = transform.Find("Count").GetComponent<UILabel>();
+	}
+
+	public void SetWait()
+	{
+		gameObject.SetActive(true);
+		m_waitTime = 3.0f;
+		isStop = true;
+
+		if(UserManager.Instance.BGSound)
+			TMonoSingleton<SoundManager>.Instance.BGM.Play();
+	}
+	private void Update()
+	{
+		if(isStop)
+		{
+			// After starting, this frame still runs the lines below; the label is rewritten but
+			// the object is already inactive.
+			if(0 >= m_waitTime)
+			{
+				m_countLabel.text = string.Empty;
+				Octagon [] fKOctagons = FindObjectsOfType<Octagon>();
+				foreach(Octagon fOctagon in fKOctagons)
+				{
+					fOctagon.Go();
+				}
+				gameObject.SetActive(false);
+                TMonoSingleton<UIManager>.Instance.SetBallDust(true);
+                TMonoSingleton<UIManager>.Instance.SetBallGravity();
+                isStop = false;
+			}
+			m_waitTime -= Time.deltaTime;
+			// Truncating and adding one shows 3 at 2.4 seconds and 1 at 0.3 seconds.
+			m_countLabel.text = string.Format("{0}", (int)m_waitTime + 1);
+		}
+	}
+}
