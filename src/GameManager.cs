@@ -33,6 +33,7 @@ public class GameManager : TMonoSingleton<GameManager>
     // Use this for initialization
     void Start()
     {
+        m_bestRecord = PlayerPrefs.GetInt(m_kBestRecordKey);
     }
 
 
