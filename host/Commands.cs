@@ -48,6 +48,9 @@ public static class Commands
     static void Show(Transform t, string path)
     {
         var text = t.GetComponent<UILabel>()?.text ?? t.GetComponent<TextMesh>()?.text;
+        // A gauge is drawn scaled on x by its progress.
+        if (text == null && t.localScale.x < 1)
+            text = string.Format(CultureInfo.InvariantCulture, "{0:0.##} full", t.localScale.x);
         Console.WriteLine(text == null ? path : path + ": " + text.Replace("\n", "\\n"));
         foreach (Transform child in t)
             if (child.gameObject.activeSelf)
