@@ -87,21 +87,19 @@ public class SPASADManager : TMonoSingleton<SPASADManager> {
         bottomBannerUnitId = "YOUR_ADMOB_BANNER_UNIT_ID";
     }
 
-    /// <summary>
-    /// The view is destroyed but the field still holds it, so a second call destroys it again.
-    /// </summary>
     public void HideBottomBanner()
     {
         if(bottomBannerView != null)
             bottomBannerView.Destroy();
+        bottomBannerView = null;
     }
 
     /// <summary>
-    /// Needs InitBanner first, otherwise the unit id is null. Calling it twice without hiding
-    /// leaves the earlier view alive.
+    /// Needs InitBanner first, otherwise the unit id is null. An earlier view is destroyed first.
     /// </summary>
     public void ShowBottomBanner()
     {
+        HideBottomBanner();
         bottomBannerView = new BannerView(bottomBannerUnitId, AdSize.Banner, AdPosition.Bottom);
         // Create an empty ad request.
         AdRequest request = new AdRequest.Builder().Build();
@@ -130,7 +128,8 @@ public class SPASADManager : TMonoSingleton<SPASADManager> {
         }
         else
         {
-            // Closed with no reward yet: remember it so a later reward event still calls back.
+            // Closed with no reward yet: remember it so a later reward event of this video still
+            // calls back.
             isClose = true;
         }
     }
@@ -244,6 +243,7 @@ public class SPASADManager : TMonoSingleton<SPASADManager> {
             // The callback is stored after the show call; an event that arrives during that call
             // would find the previous callback.
             rewardAction = callBack;
+            isClose = false;
         }
         return;
     }

@@ -27,9 +27,8 @@ public class Score : MonoBehaviour {
 	private void rotate()
 	{
 		var dir = new Vector3(Input.acceleration.x, Input.acceleration.y, 0);
-		// Clears the rotation before applying the tilt, so tilts do not add up. This is the
-		// all-zero quaternion, not the identity.
-		transform.rotation = new Quaternion(0,0,0,0);
+		// Clears the rotation before applying the tilt, so tilts do not add up.
+		transform.rotation = Quaternion.identity;
 		// Signed angle between the device gravity vector and down, offset by 22.5 degrees.
 		transform.Rotate(0,0,Vector3.Angle(dir, Vector3.down) * (Input.acceleration.x < 0 ? -1 : 1) - 22.5f);
 	}

@@ -26,8 +26,6 @@ public class UIInGame : MonoBehaviour {
 	{
 		if(isStop)
 		{
-			// After starting, this frame still runs the lines below; the label is rewritten but
-			// the object is already inactive.
 			if(0 >= m_waitTime)
 			{
 				m_countLabel.text = string.Empty;
@@ -40,6 +38,7 @@ public class UIInGame : MonoBehaviour {
                 TMonoSingleton<UIManager>.Instance.SetBallDust(true);
                 TMonoSingleton<UIManager>.Instance.SetBallGravity();
                 isStop = false;
+                return;
 			}
 			m_waitTime -= Time.deltaTime;
 			// Truncating and adding one shows 3 at 2.4 seconds and 1 at 0.3 seconds.

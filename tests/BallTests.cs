@@ -136,5 +136,14 @@ public class BallTests
         Assert.Equal(100, UserManager.Instance.GetCoin());
         events.SendMessage("onRewardedVideoAdRewarded");
         Assert.Equal(200, UserManager.Instance.GetCoin());
+
+        // A video closed with no reward pays nothing, and the next video still waits for its close.
+        play.Do("press UIManager/Ball OnClickEarnCoin");
+        events.SendMessage("onRewardedVideoAdClosed");
+        play.Do("press UIManager/Ball OnClickEarnCoin");
+        events.SendMessage("onRewardedVideoAdRewarded");
+        Assert.Equal(200, UserManager.Instance.GetCoin());
+        events.SendMessage("onRewardedVideoAdClosed");
+        Assert.Equal(300, UserManager.Instance.GetCoin());
     }
 }

@@ -49,6 +49,17 @@ public class DataTests
         Assert.Equal(new List<object> { "x", 3 }, plist["a"]);
 
         Assert.Throws<System.ArgumentException>(() => Read("<key>d</key><date>2020-01-01T00:00:00Z</date>"));
+
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            Assert.Equal(1.5f, Read("<key>r</key><real>1.5</real>")["r"]);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 
     [Fact]
@@ -68,5 +79,10 @@ public class DataTests
         play.Do("wait 0.02");
         Assert.True(resources.IsLoaded("Sprite/balls/Mat/mat_gold"));
         Assert.Null(resources.LoadAsync("Sprite/balls/Mat/mat_gold"));
+
+        resources.LoadAsync("Sprite/balls/Mat/mat_rich");
+        Assert.NotNull(resources.Load<Material>("Sprite/balls/Mat/mat_rich"));
+        play.Do("wait 0.04");
+        Assert.Null(resources.LoadAsync("Sprite/balls/Mat/mat_rich"));
     }
 }

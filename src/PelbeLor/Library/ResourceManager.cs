@@ -56,9 +56,8 @@ namespace PelbeLor.Library
         }
         void addPool(string path, object obj)
         {
-            // Add throws on a duplicate path, for example if a sync Load caches a path while an
-            // async load of the same path is still pending.
-            m_cachePool.Add(path, obj);
+            // A sync Load may cache a path while an async load of the same path is still pending.
+            m_cachePool[path] = obj;
         }
 
         /// <summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Xml;
@@ -25,8 +26,8 @@ namespace PelbeLor.Library.Data
         {
             this.Clear();
 
-            var reader = XmlReader.Create(file, new XmlReaderSettings { ProhibitDtd = false });
-            this.Load(reader);
+            using (var reader = XmlReader.Create(file, new XmlReaderSettings { ProhibitDtd = false }))
+                this.Load(reader);
         }
         public void Load(XmlReader reader)
         {
@@ -69,11 +70,9 @@ namespace PelbeLor.Library.Data
                 case "string":
                     return val.Value;
                 case "integer":
-                    // The values are parsed with the current culture, so a real such as "1.5" can
-                    // fail or misread on a device whose locale uses a comma as the decimal mark.
                     return int.Parse(val.Value);
                 case "real":
-                    return float.Parse(val.Value);
+                    return float.Parse(val.Value, CultureInfo.InvariantCulture);
                 case "true":
                     return true;
                 case "false":
