@@ -1,4 +1,3 @@
-using PelbeLor.Library.Unity;
 using UnityEngine;
 
 /// <summary>
@@ -36,7 +35,7 @@ public class Octagon : MonoBehaviour {
 		transform.position += new Vector3(0,0,m_speed);
 		// Acceleration pauses while the result or continue UI is shown, but movement at the
 		// current speed keeps going.
-		if(!TMonoSingleton<UIManager>.Instance.GetResultUIActive() && !TMonoSingleton<UIManager>.Instance.GetContinueUIActive())
+		if(!UIManager.Instance.GetResultUIActive() && !UIManager.Instance.GetContinueUIActive())
 		{
 			// Until speed reaches -0.3 per step it grows by 0.135 per second; beyond that it grows
 			// by only 0.0001 per step.

@@ -202,7 +202,7 @@ public class SPASADManager : TMonoSingleton<SPASADManager> {
     //Invoked when the interstitial ad closed and the user goes back to the application screen.
     void InterstitialAdClosedEvent()
     {
-        TMonoSingleton<UIManager>.Instance.IsGame = true;
+        UIManager.Instance.IsGame = true;
         InitInterstitial();
     }
 

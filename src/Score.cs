@@ -1,4 +1,3 @@
-using PelbeLor.Library.Unity;
 using UnityEngine;
 
 /// <summary>
@@ -42,7 +41,7 @@ public class Score : MonoBehaviour {
 		m_animator.Play("Score_Appear");
 
 		if(UserManager.Instance.EffectSound)
-			TMonoSingleton<SoundManager>.Instance.Pyramid.Play();
+			SoundManager.Instance.Pyramid.Play();
 	}
 
 	public int GetScore()

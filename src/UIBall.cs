@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using PelbeLor.Library.Unity;
 using UnityEngine;
 
 /// <summary>
@@ -40,7 +39,7 @@ public class UIBall : MonoBehaviour {
 	// Use this for initialization
 	private void Start () {
 		m_prevBallPanel = null;
-		transform.Find("Title").GetComponent<UILabel>().text = TMonoSingleton<DataManager>.Instance.StringBagDataStorage.GetString("ball.title");
+		transform.Find("Title").GetComponent<UILabel>().text = DataManager.Instance.StringBagDataStorage.GetString("ball.title");
 
 		m_ballPopup = transform.Find("Popup").gameObject;
 		m_popupBallTexture = m_ballPopup.transform.Find("Ball").GetComponent<UITexture>();
@@ -52,7 +51,7 @@ public class UIBall : MonoBehaviour {
 
 		m_ballPopupGaugeTexture = m_ballPopupGauge.transform.Find("GaugeYellow").gameObject;
 		m_ballPopupUnlockLabel = m_ballPopupUnLockBt.transform.Find("Label").GetComponent<UILabel>();
-		m_ballPopupUnlockLabel.text = TMonoSingleton<DataManager>.Instance.StringBagDataStorage.GetString("ball.unlock");
+		m_ballPopupUnlockLabel.text = DataManager.Instance.StringBagDataStorage.GetString("ball.unlock");
 
 		m_ballPopupCoinPriceLabel = m_ballPopupCoinBt.transform.Find("PriceLabel").GetComponent<UILabel>();
 
@@ -60,9 +59,9 @@ public class UIBall : MonoBehaviour {
 		m_ballCountLabel = transform.Find("CountLabel").GetComponent<UILabel>();
 		// Total is the entry count minus one; the first entry is not counted as a collectable
 		// ball.
-		m_ballCountLabel.text = string.Format("{0}/{1}" ,UserManager.Instance.GetBallCount(), TMonoSingleton<DataManager>.Instance.BallDataStorage.BallDataPack.Count - 1);
+		m_ballCountLabel.text = string.Format("{0}/{1}" ,UserManager.Instance.GetBallCount(), DataManager.Instance.BallDataStorage.BallDataPack.Count - 1);
 		ballPanels = new Dictionary<int, BallPanel>();
-		foreach(KeyValuePair<int, BallData> pair in TMonoSingleton<DataManager>.Instance.BallDataStorage.BallDataPack)
+		foreach(KeyValuePair<int, BallData> pair in DataManager.Instance.BallDataStorage.BallDataPack)
 		{
 			GameObject instanceObject = Object.Instantiate(BallPrefab);
 			instanceObject.transform.parent = m_parentTransform;
@@ -76,8 +75,8 @@ public class UIBall : MonoBehaviour {
 			{
 				if(pair.Value.materialName != string.Empty && pair.Value.textureName != string.Empty)
 				{
-					TMonoSingleton<UIManager>.Instance.MatrialList.Add(pair.Value.materialName, Resources.Load<Material> ( string.Format("Sprite/balls/Mat/{0}", pair.Value.materialName ) ));
-					TMonoSingleton<UIManager>.Instance.TextureList.Add(pair.Value.textureName, Resources.Load<Texture>( string.Format("Sprite/balls/Texture/{0}", pair.Value.textureName ) ));
+					UIManager.Instance.MatrialList.Add(pair.Value.materialName, Resources.Load<Material> ( string.Format("Sprite/balls/Mat/{0}", pair.Value.materialName ) ));
+					UIManager.Instance.TextureList.Add(pair.Value.textureName, Resources.Load<Texture>( string.Format("Sprite/balls/Texture/{0}", pair.Value.textureName ) ));
 				}
 			}
 			ballPanel.ballIndex = pair.Key;
@@ -114,7 +113,7 @@ public class UIBall : MonoBehaviour {
 	/// </summary>
     public void ConditionBall()
     {
-        m_ballCountLabel.text = string.Format("{0}/{1}", UserManager.Instance.GetBallCount(), TMonoSingleton<DataManager>.Instance.BallDataStorage.BallDataPack.Count - 1);
+        m_ballCountLabel.text = string.Format("{0}/{1}", UserManager.Instance.GetBallCount(), DataManager.Instance.BallDataStorage.BallDataPack.Count - 1);
         foreach (KeyValuePair<int, BallPanel> pair in ballPanels)
         {
             pair.Value.CheckContidion();
@@ -137,7 +136,7 @@ public class UIBall : MonoBehaviour {
             m_currentBallPanel = ballPanels[index];
             m_currentBallPanel.SetSelectImage(true);
 
-            TMonoSingleton<UIManager>.Instance.SetMainStageBall();
+            UIManager.Instance.SetMainStageBall();
         }
         else
         {
@@ -157,7 +156,7 @@ public class UIBall : MonoBehaviour {
         m_ballPopup.SetActive(true);
         m_ballPopupBallName.text = data.ballName;
         // Throws if the texture was not loaded, as for the first entry.
-        m_popupBallTexture.mainTexture = TMonoSingleton<UIManager>.Instance.TextureList[data.textureName];
+        m_popupBallTexture.mainTexture = UIManager.Instance.TextureList[data.textureName];
 		// A nonzero gold price means the ball is bought with coins; zero means it unlocks through
 		// the condition in data.unlock.
 		if(0 != data.gold)
@@ -165,7 +164,7 @@ public class UIBall : MonoBehaviour {
             m_ballPopupGauge.SetActive(false);
             m_ballPopupCoinBt.SetActive(true);
             m_ballPopupUnLockBt.SetActive(false);
-			m_ballPopupExplain.text = TMonoSingleton<DataManager>.Instance.StringBagDataStorage.GetString("ball.purchase");
+			m_ballPopupExplain.text = DataManager.Instance.StringBagDataStorage.GetString("ball.purchase");
 			m_ballPopupCoinPriceLabel.text = data.gold.ToString();
 		}
 		else
@@ -175,7 +174,7 @@ public class UIBall : MonoBehaviour {
             m_ballPopupUnLockBt.SetActive(false);
 			// The explain string key is "ball.unlock" followed by the condition type, and
 			// unlockCondition fills its placeholder.
-			m_ballPopupExplain.text = string.Format(TMonoSingleton<DataManager>.Instance.StringBagDataStorage.GetString( string.Format("ball.unlock{0}", data.unlock )), data.unlockCondition);
+			m_ballPopupExplain.text = string.Format(DataManager.Instance.StringBagDataStorage.GetString( string.Format("ball.unlock{0}", data.unlock )), data.unlockCondition);
             switch (data.unlock)
             {
                 case 1://획득한 공
@@ -357,7 +356,7 @@ public class UIBall : MonoBehaviour {
             OnClickBall(m_popupBallPanel.ballIndex);
             OnClickPopupExitBt();
             ConditionBall();
-            TMonoSingleton<UIManager>.Instance.SetMainCoin();
+            UIManager.Instance.SetMainCoin();
             SettingScoreCoin();
         }
         else
@@ -371,7 +370,7 @@ public class UIBall : MonoBehaviour {
     private void OpenCoinPopup()
     {
         m_earnCoinPopup.SetActive(true);
-        m_earnCoinLabel.text = TMonoSingleton<DataManager>.Instance.StringBagDataStorage.GetString("ball.notenoughgold");
+        m_earnCoinLabel.text = DataManager.Instance.StringBagDataStorage.GetString("ball.notenoughgold");
     }
 
     public void CloseCoinPopup()
@@ -383,10 +382,10 @@ public class UIBall : MonoBehaviour {
     {
         // The reward is given whatever bool the callback gets; SPASADManager calls it only after a
         // reward.
-        TMonoSingleton<SPASADManager>.Instance.ShowRewardVideo(delegate (bool callback) {
+        SPASADManager.Instance.ShowRewardVideo(delegate (bool callback) {
             UserManager.Instance.RewardVideoCoin();
             CloseCoinPopup();
-            TMonoSingleton<UIManager>.Instance.SetMainCoin();
+            UIManager.Instance.SetMainCoin();
             SettingScoreCoin();
         });
     }

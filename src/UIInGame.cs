@@ -1,4 +1,3 @@
-using PelbeLor.Library.Unity;
 using UnityEngine;
 
 /// <summary>
@@ -20,7 +19,7 @@ public class UIInGame : MonoBehaviour {
 		isStop = true;
 
 		if(UserManager.Instance.BGSound)
-			TMonoSingleton<SoundManager>.Instance.BGM.Play();
+			SoundManager.Instance.BGM.Play();
 	}
 	private void Update()
 	{
@@ -35,8 +34,8 @@ public class UIInGame : MonoBehaviour {
 					fOctagon.Go();
 				}
 				gameObject.SetActive(false);
-                TMonoSingleton<UIManager>.Instance.SetBallDust(true);
-                TMonoSingleton<UIManager>.Instance.SetBallGravity();
+                UIManager.Instance.SetBallDust(true);
+                UIManager.Instance.SetBallGravity();
                 isStop = false;
                 return;
 			}
