@@ -92,9 +92,9 @@ public class Ball : MonoBehaviour
         // Ids 0 and 1 do not pick a fixed ball; they use RandomBallID instead, which must be a key
         // present in BallDataPack.
         if (UserManager.Instance.GetCurrentBallId() > 1)
-            gameObject.GetComponent<MeshRenderer>().material = UIManager.Instance.MatrialList[DataManager.Instance.BallDataStorage.BallDataPack[UserManager.Instance.GetCurrentBallId()].materialName];
+            gameObject.GetComponent<MeshRenderer>().material = UIManager.Instance.MaterialList[DataManager.Instance.BallDataStorage.BallDataPack[UserManager.Instance.GetCurrentBallId()].materialName];
         else
-            gameObject.GetComponent<MeshRenderer>().material = UIManager.Instance.MatrialList[DataManager.Instance.BallDataStorage.BallDataPack[UserManager.Instance.RandomBallID].materialName];
+            gameObject.GetComponent<MeshRenderer>().material = UIManager.Instance.MaterialList[DataManager.Instance.BallDataStorage.BallDataPack[UserManager.Instance.RandomBallID].materialName];
 
     }
 

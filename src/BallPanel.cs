@@ -59,10 +59,10 @@ public class BallPanel : MonoBehaviour
 
         SetSelectImage(UserManager.Instance.GetCurrentBallId() == ballIndex);
 
-        CheckContidion();
+        CheckCondition();
     }
 
-    public void CheckContidion()
+    public void CheckCondition()
     {
         if (UserManager.Instance.HasBall(ballIndex) == false)
         {

@@ -42,7 +42,7 @@ public class GameManager : TMonoSingleton<GameManager>
     /// The counter starts at 2, so the first game over makes it 3 and shows an interstitial; after
     /// that one shows every third game over.
     /// </summary>
-    int m_admobCount = 2;
+    int m_gameOverCount = 2;
     // Update is called once per frame
     void Update()
     {
@@ -118,8 +118,8 @@ public class GameManager : TMonoSingleton<GameManager>
                 break;
             case State.kGameOver:
                 UIManager.Instance.OpenResultUI();
-                m_admobCount++;
-                if (m_admobCount % 3 == 0)
+                m_gameOverCount++;
+                if (m_gameOverCount % 3 == 0)
                     SPASADManager.Instance.ShowInterstitial();
                 break;
             case State.kGoMain:

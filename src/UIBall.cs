@@ -75,7 +75,7 @@ public class UIBall : MonoBehaviour {
 			{
 				if(pair.Value.materialName != string.Empty && pair.Value.textureName != string.Empty)
 				{
-					UIManager.Instance.MatrialList.Add(pair.Value.materialName, Resources.Load<Material> ( string.Format("Sprite/balls/Mat/{0}", pair.Value.materialName ) ));
+					UIManager.Instance.MaterialList.Add(pair.Value.materialName, Resources.Load<Material> ( string.Format("Sprite/balls/Mat/{0}", pair.Value.materialName ) ));
 					UIManager.Instance.TextureList.Add(pair.Value.textureName, Resources.Load<Texture>( string.Format("Sprite/balls/Texture/{0}", pair.Value.textureName ) ));
 				}
 			}
@@ -104,8 +104,8 @@ public class UIBall : MonoBehaviour {
 		m_lbCoin.text = UserManager.Instance.GetCoin().ToString();
 		// Puts the coin icon just past the coin label's drawn width, so it follows the number's
 		// length.
-		float m_posX = m_lbCoin.transform.localPosition.x + m_lbCoin.drawingDimensions.x + m_objCoin.GetComponent<UI2DSprite>().drawingDimensions.x;
-		m_objCoin.transform.localPosition = new Vector3( m_posX, m_objCoin.transform.localPosition.y, m_objCoin.transform.localPosition.z );
+		float posX = m_lbCoin.transform.localPosition.x + m_lbCoin.drawingDimensions.x + m_objCoin.GetComponent<UI2DSprite>().drawingDimensions.x;
+		m_objCoin.transform.localPosition = new Vector3( posX, m_objCoin.transform.localPosition.y, m_objCoin.transform.localPosition.z );
 	}
 
 	/// <summary>
@@ -116,7 +116,7 @@ public class UIBall : MonoBehaviour {
         m_ballCountLabel.text = string.Format("{0}/{1}", UserManager.Instance.GetBallCount(), DataManager.Instance.BallDataStorage.BallDataPack.Count - 1);
         foreach (KeyValuePair<int, BallPanel> pair in ballPanels)
         {
-            pair.Value.CheckContidion();
+            pair.Value.CheckCondition();
         }
     }
 
@@ -132,7 +132,7 @@ public class UIBall : MonoBehaviour {
             m_prevBallPanel.SetSelectImage(false);
             // The old panel is unselected before the current id changes, so only one shows as
             // selected.
-            UserManager.Instance.SetCurrentBallmId(index);
+            UserManager.Instance.SetCurrentBallId(index);
             m_currentBallPanel = ballPanels[index];
             m_currentBallPanel.SetSelectImage(true);
 

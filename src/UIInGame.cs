@@ -28,10 +28,10 @@ public class UIInGame : MonoBehaviour {
 			if(0 >= m_waitTime)
 			{
 				m_countLabel.text = string.Empty;
-				Octagon [] fKOctagons = FindObjectsOfType<Octagon>();
-				foreach(Octagon fOctagon in fKOctagons)
+				Octagon [] octagonList = FindObjectsOfType<Octagon>();
+				foreach(Octagon octagon in octagonList)
 				{
-					fOctagon.Go();
+					octagon.Go();
 				}
 				gameObject.SetActive(false);
                 UIManager.Instance.SetBallDust(true);

@@ -18,7 +18,7 @@ public class UIManager : TMonoSingleton<UIManager>
     /// Set when an interstitial closes.
     /// </summary>
     public bool IsGame;
-    public Dictionary<string, Material> MatrialList = new Dictionary<string, Material>();
+    public Dictionary<string, Material> MaterialList = new Dictionary<string, Material>();
     public Dictionary<string, Texture> TextureList = new Dictionary<string, Texture>();
 
     GameObject m_main;

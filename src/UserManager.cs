@@ -112,7 +112,7 @@ public class UserManager : TMonoSingleton<UserManager>
         return m_currentBallId;
     }
 
-    public void SetCurrentBallmId(int id)
+    public void SetCurrentBallId(int id)
     {
         m_currentBallId = id;
         PlayerPrefs.SetInt(m_kCurrentBallKey, id);
