@@ -55,7 +55,7 @@ public class Ball : MonoBehaviour
             // The crash effect is parented to the scene root, so it outlives the ball being
             // deactivated below; ContinueBall and DeleteEffect later destroy it through this
             // field.
-            deadEffect = (Instantiate(DeadEffect, transform.position, DeadEffect.transform.rotation) as GameObject).transform;
+            deadEffect = Instantiate(DeadEffect, transform.position, DeadEffect.transform.rotation).transform;
             deadEffect.parent = transform.root;
 
             gameObject.SetActive(false);

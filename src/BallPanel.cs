@@ -102,7 +102,7 @@ public class BallPanel : MonoBehaviour
 							// If UnlockCondition is 0, a positive count divides to infinity and
 							// clamps to 1, while a count of 0 gives NaN, which passes neither
 							// clamp.
-							float rate = (float)UserManager.Instance.GetBallCount() / (float)m_ballData.unlockCondition;
+							float rate = (float)UserManager.Instance.GetBallCount() / m_ballData.unlockCondition;
 							if (rate <= 0)
 							{
 								rate = 0;
@@ -126,7 +126,7 @@ public class BallPanel : MonoBehaviour
                         }
                         else
                         {
-							float rate = (float)UserManager.Instance.GetPlayDay() / (float)m_ballData.unlockCondition;
+							float rate = (float)UserManager.Instance.GetPlayDay() / m_ballData.unlockCondition;
 							if (rate <= 0)
 							{
 								rate = 0;
@@ -150,7 +150,7 @@ public class BallPanel : MonoBehaviour
                         }
                         else
                         {
-							float rate = (float)UserManager.Instance.GetGameCount() / (float)m_ballData.unlockCondition;
+							float rate = (float)UserManager.Instance.GetGameCount() / m_ballData.unlockCondition;
 							if (rate <= 0)
 							{
 								rate = 0;
@@ -173,7 +173,7 @@ public class BallPanel : MonoBehaviour
                         }
                         else
                         {
-							float rate = (float)UserManager.Instance.GetCoinSum() / (float)m_ballData.unlockCondition;
+							float rate = (float)UserManager.Instance.GetCoinSum() / m_ballData.unlockCondition;
 							if (rate <= 0)
 							{
 								rate = 0;
@@ -196,7 +196,7 @@ public class BallPanel : MonoBehaviour
                         }
                         else
                         {
-							float rate = (float)UserManager.Instance.GetBestScore() / (float)m_ballData.unlockCondition;
+							float rate = (float)UserManager.Instance.GetBestScore() / m_ballData.unlockCondition;
 							if (rate <= 0)
 							{
 								rate = 0;
@@ -220,7 +220,7 @@ public class BallPanel : MonoBehaviour
                         }
                         else
                         {
-							float rate = (float)UserManager.Instance.GetBestCoin() / (float)m_ballData.unlockCondition;
+							float rate = (float)UserManager.Instance.GetBestCoin() / m_ballData.unlockCondition;
 							if (rate <= 0)
 							{
 								rate = 0;
@@ -243,7 +243,7 @@ public class BallPanel : MonoBehaviour
                         }
                         else
                         {
-							float rate = (float)UserManager.Instance.GetBestNoCoinScore() / (float)m_ballData.unlockCondition;
+							float rate = (float)UserManager.Instance.GetBestNoCoinScore() / m_ballData.unlockCondition;
 							if (rate <= 0)
 							{
 								rate = 0;

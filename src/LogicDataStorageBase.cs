@@ -16,10 +16,9 @@ public abstract class LogicDataStorageBase : ILogicDataStorage
 {
     public void Load(string path)
     {
-        var file = path;
         // The file is fetched through ResourceManager and cached; if the asset is missing, asset
         // is null and reading bytes throws.
-        var asset = ResourceManager.Instance.Load<TextAsset>(file);
+        var asset = ResourceManager.Instance.Load<TextAsset>(path);
         var memory = new MemoryStream(asset.bytes);
         var setting = new XmlReaderSettings();
         // DTDs are allowed, as plist files usually declare a DOCTYPE, but the resolver is null so

@@ -140,7 +140,6 @@ public class SPASADManager : TMonoSingleton<SPASADManager> {
     //Value will change to false when no videos are available.
     void RewardedVideoAvailabilityChangedEvent(bool available)
     {
-        bool rewardedVideoAvailability = available;
     }
 
     void RewardedVideoAdStartedEvent()

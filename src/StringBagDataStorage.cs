@@ -87,9 +87,7 @@ public class StringBagDataStorage : LogicDataStorageBase
             return "String Bag Key Not Found";
         }
         // A literal backslash followed by n in the plist text becomes a real line break.
-        string dummey = m_stringBag[hash].Replace("\\n", "\n");
-
-        return dummey;
+        return m_stringBag[hash].Replace("\\n", "\n");
     }
     public string GetString(string key, string item)
     {

@@ -190,7 +190,7 @@ public class UIBall : MonoBehaviour {
                     {
                         // If unlockCondition is 0, the check above already passes, so this never
                         // divides by zero.
-                        float gauge = (float)UserManager.Instance.GetBallCount() / (float)(data.unlockCondition);
+                        float gauge = (float)UserManager.Instance.GetBallCount() / data.unlockCondition;
                         if (gauge <= 0)
                         {
                             gauge = 0;
@@ -211,7 +211,7 @@ public class UIBall : MonoBehaviour {
                     }
                     else
                     {
-                        float gauge = (float)UserManager.Instance.GetPlayDay() / (float)(data.unlockCondition);
+                        float gauge = (float)UserManager.Instance.GetPlayDay() / data.unlockCondition;
                         if (gauge <= 0)
                         {
                             gauge = 0;
@@ -232,7 +232,7 @@ public class UIBall : MonoBehaviour {
                     }
                     else
                     {
-                        float gauge = (float)UserManager.Instance.GetGameCount() / (float)(data.unlockCondition);
+                        float gauge = (float)UserManager.Instance.GetGameCount() / data.unlockCondition;
                         if (gauge <= 0)
                         {
                             gauge = 0;
@@ -253,7 +253,7 @@ public class UIBall : MonoBehaviour {
                     }
                     else
                     {
-                        float gauge = (float)UserManager.Instance.GetCoinSum() / (float)(data.unlockCondition);
+                        float gauge = (float)UserManager.Instance.GetCoinSum() / data.unlockCondition;
                         if (gauge <= 0)
                         {
                             gauge = 0;
@@ -274,7 +274,7 @@ public class UIBall : MonoBehaviour {
                     }
                     else
                     {
-                        float gauge = (float)UserManager.Instance.GetBestScore() / (float)(data.unlockCondition);
+                        float gauge = (float)UserManager.Instance.GetBestScore() / data.unlockCondition;
                         if (gauge <= 0)
                         {
                             gauge = 0;
@@ -295,7 +295,7 @@ public class UIBall : MonoBehaviour {
                     }
                     else
                     {
-                        float gauge = (float)UserManager.Instance.GetBestCoin() / (float)(data.unlockCondition);
+                        float gauge = (float)UserManager.Instance.GetBestCoin() / data.unlockCondition;
                         if (gauge <= 0)
                         {
                             gauge = 0;
@@ -316,7 +316,7 @@ public class UIBall : MonoBehaviour {
 					} 
 					else 
 					{
-						float gauge = (float)UserManager.Instance.GetBestNoCoinScore() / (float)(data.unlockCondition);
+						float gauge = (float)UserManager.Instance.GetBestNoCoinScore() / data.unlockCondition;
 						if (gauge <= 0)
 						{
 							gauge = 0;

@@ -82,8 +82,7 @@ namespace PelbeLor.Library.Data
                     this.Parse(dict, val.Elements());
                     return dict;
                 case "array":
-                    var array = ParseArray(val.Elements());
-                    return array;
+                    return ParseArray(val.Elements());
                 default:
                     // Types such as date and data are not supported, and any of them aborts the
                     // whole load.
